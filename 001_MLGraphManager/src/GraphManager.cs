@@ -84,6 +84,14 @@ namespace ML.GraphManager
     }
 
     /// <summary>
+    /// Handed to Refresh and UnzoomAll by the caller; the chart control that implements IGraph
+    /// reads it.
+    /// </summary>
+    public struct AutoScaleInfo
+    {
+    }
+
+    /// <summary>
     /// This delegate hands over one marker position as an x and y pair.
     /// </summary>
     public delegate void GetMarkersValue(double x, double y);

@@ -241,6 +241,54 @@ namespace ML_AWG_Manager
         public string address;
     }
 
+    /// <summary>
+    /// What mlawgmgr_getActiveConfig reports: the clocks first, then each per-channel array with
+    /// one slot for each of the four channels.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct ConfigurationSettings
+    {
+        [MarshalAs(UnmanagedType.R8)]
+        public double DACSamplingFrequency;
+        [MarshalAs(UnmanagedType.R8)]
+        public double DAClineRate;
+        [MarshalAs(UnmanagedType.I4)]
+        public AWGMGR_OSR oversampling;
+        [MarshalAs(UnmanagedType.R8)]
+        public double PLLClock;
+        [MarshalAs(UnmanagedType.R8)]
+        public double clockOut;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.U4)]
+        public uint[] dataLength;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.I1)]
+        public bool[] isEnabled;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.I4)]
+        public int[] scalingLevel;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.I4)]
+        public AWGMGR_MODE[] mode;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.I4)]
+        public AWGMGR_SIGMODULATION[] modulation;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.I4)]
+        public AWGMGR_PATTERNTYPE[] pattern;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.I1)]
+        public bool[] isInverted;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.R8)]
+        public double[] filterAmplitude;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4, ArraySubType = UnmanagedType.R8)]
+        public double[] laneSkew;
+    }
+
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+    public struct NetworkConfiguration
+    {
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 16)]
+        public string IPAddress;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 16)]
+        public string mask;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 16)]
+        public string gateway;
+    }
+
     public enum Chirptype
     {
         Exponential = 0,

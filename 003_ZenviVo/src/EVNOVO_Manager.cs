@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Numerics;
 using System.Runtime.InteropServices;
+using ML_AWG_Manager;
 
 /// <summary>
 /// Helper class to mange dll.

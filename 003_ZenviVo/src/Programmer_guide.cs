@@ -98,11 +98,11 @@ namespace ZenviVo
             // configure waveform data configuration End
 
             // configure PRBS data configuraion Start
-            ZenviVo.PRBSAdvSettings prbsConfigSettings = new ZenviVo.PRBSAdvSettings();
+            ML_AWG_Manager.PRBSAdvSettings prbsConfigSettings = new ML_AWG_Manager.PRBSAdvSettings();
             prbsConfigSettings.SJ1pp = 1;
             prbsConfigSettings.SJ1FreqMult = 1;
             prbsConfigSettings.filterBandwidth = 30;
-            prbsConfigSettings.filtertype = ZenviVo.AWGMGR_FILTERTYPE.AWGMGR_GAUSSIAN_FILTER;
+            prbsConfigSettings.filtertype = ML_AWG_Manager.AWGMGR_FILTERTYPE.AWGMGR_GAUSSIAN_FILTER;
             prbsConfigSettings.useTaps = false;
             prbsConfigSettings.addRJ = false;
             prbsConfigSettings.addRN = false;
@@ -291,7 +291,7 @@ namespace ZenviVo
             Console.WriteLine("Wait for Configuration status: " + statusToText(evnoVoStatus));
             Console.WriteLine();
 
-            ZenviVo.ConfigurationSettings configSettings = new ZenviVo.ConfigurationSettings();
+            ML_AWG_Manager.ConfigurationSettings configSettings = new ML_AWG_Manager.ConfigurationSettings();
             evnoVoStatus = AWGMgr.GetActiveConfig(ref configSettings);
             Console.WriteLine("Get Active Config status: " + statusToText(evnoVoStatus));
             // The readback is indexed 0 to 3 for every per-channel array, so each array must hold
