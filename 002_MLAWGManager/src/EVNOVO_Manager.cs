@@ -12,7 +12,7 @@ namespace ML_AWG_Manager
     public class EVNOVO_Manager
     {
         //The following 3 lines need to be set for all your projects with references to the MLAWGMGR_API library
-        private const string DLLPATH = ".\\lib\\MLAWGMGR_API.dll";
+        private const string DLLPATH = "MLAWGMGR_API.dll";
         /// <summary>
         /// Handle returned by mlawgmgr_createInstance. It is only set in the constructor.
         /// </summary>

@@ -705,7 +705,7 @@ namespace ZenviVo
 
         [DllImport(DLLPATH, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
         public static extern AWGMGR_STATUS mlawgmgr_getSupportedFeatures(IntPtr instance,
-                                                                         AWGMGR_FwOptions fwOptions);
+                                                                         ref AWGMGR_FwOptions fwOptions);
 
         /// <summary>
         /// Gets an object what contians the calibration info of the current device.
@@ -1625,13 +1625,12 @@ namespace ZenviVo
         }
 
         /// <summary>
-        /// The options struct is passed by value, so any changes the native side makes to it are
-        /// not seen by the caller.
+        /// The options struct is passed by ref, so the caller sees what the native side fills in.
         /// </summary>
-        public AWGMGR_STATUS GetSupportedFeatures(AWGMGR_FwOptions fwOptions)
+        public AWGMGR_STATUS GetSupportedFeatures(ref AWGMGR_FwOptions fwOptions)
         {
             // This calls the native side directly, without taking _lockObj.
-            return mlawgmgr_getSupportedFeatures(inst, fwOptions);
+            return mlawgmgr_getSupportedFeatures(inst, ref fwOptions);
         }
 
         /// <summary>

@@ -47,6 +47,8 @@ namespace ZenviVo
             ZenviVo.AWGMGR_STATUS evnoVoStatus;
 
             String IPAddress = "172.16.0.62";
+            if (args.Length > 0)
+                IPAddress = args[0];
             evnoVoStatus = AWGMgr.Connect(IPAddress);
             Console.WriteLine("Connect status: " + statusToText(evnoVoStatus));
             Console.WriteLine();
