@@ -4,11 +4,14 @@ using Xunit;
 
 namespace Tests
 {
-    public class DeviceTests : IDisposable
+    /// <summary>
+    /// Each test gets its own wrapper, connected to this machine, and destroys it afterwards.
+    /// </summary>
+    public abstract class ConnectedTests : IDisposable
     {
-        private readonly EVNOVO_Manager awg = new EVNOVO_Manager();
+        protected readonly EVNOVO_Manager awg = new EVNOVO_Manager();
 
-        public DeviceTests()
+        protected ConnectedTests()
         {
             Assert.Equal(AWGMGR_STATUS.AWGMGR_SUCCESS, awg.Connect("127.0.0.1"));
         }
@@ -17,6 +20,10 @@ namespace Tests
         {
             awg.DestroyInstance();
         }
+    }
+
+    public class DeviceTests : ConnectedTests
+    {
 
         private ConfigurationSettings ActiveConfig()
         {
