@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Threading;
 using ML_AWG_Manager;
 using Xunit;
 
@@ -19,6 +21,21 @@ namespace Tests
         public void Dispose()
         {
             awg.DestroyInstance();
+        }
+
+        /// <summary>
+        /// Holds the wrapper's lock while the call starts on another thread: the call must wait for it.
+        /// </summary>
+        protected static void AssertWaitsForTheLock(object manager, Action call)
+        {
+            object lockObj = manager.GetType().GetField("_lockObj", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+            Thread thread = new Thread(() => call());
+            lock (lockObj)
+            {
+                thread.Start();
+                Assert.False(thread.Join(200));
+            }
+            thread.Join();
         }
     }
 
@@ -62,6 +79,7 @@ namespace Tests
             Assert.Equal(ZenviVo.AWGMGR_STATUS.AWGMGR_SUCCESS, zenvivo.GetSupportedFeatures(ref options));
             Assert.Equal(0x7, options.clockInOptions);
             Assert.Equal(0x3F, options.clockOutOptions);
+            AssertWaitsForTheLock(zenvivo, () => zenvivo.GetSupportedFeatures(ref options));
             zenvivo.DestroyInstance();
         }
 

@@ -16,8 +16,9 @@ namespace Tests
             Assert.Equal("AWGMGR_INVALID_INPUT", Programmer_guide.statusToText(AWGMGR_STATUS.AWGMGR_INVALID_INPUT));
             Assert.Equal("AWGMGR_INVALID_INSTANCE", Programmer_guide.statusToText(AWGMGR_STATUS.AWGMGR_INVALID_INSTANCE));
             Assert.Equal("AWGMGR_INCOMPATIBLE_CONFIG", Programmer_guide.statusToText(AWGMGR_STATUS.AWGMGR_INCOMPATIBLE_CONFIG));
-            Assert.Equal("Invalid enumerator", Programmer_guide.statusToText(AWGMGR_STATUS.AWGMGR_UNINITIALIZED_INSTANCE));
-            Assert.Equal("Invalid enumerator", Programmer_guide.statusToText(AWGMGR_STATUS.AWGMGR_UNSUPPORTED_OPTION));
+            Assert.Equal("AWGMGR_UNINITIALIZED_INSTANCE", Programmer_guide.statusToText(AWGMGR_STATUS.AWGMGR_UNINITIALIZED_INSTANCE));
+            Assert.Equal("AWGMGR_UNSUPPORTED_OPTION", Programmer_guide.statusToText(AWGMGR_STATUS.AWGMGR_UNSUPPORTED_OPTION));
+            Assert.Equal("Invalid enumerator", Programmer_guide.statusToText((AWGMGR_STATUS)10));
         }
 
         [Fact]

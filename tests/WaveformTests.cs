@@ -191,6 +191,14 @@ namespace Tests
                 Assert.Equal(channels[1].DACLineRateOut, imported.DACLineRateOut);
                 Assert.Equal(channels[1].frequencyOut, imported.frequencyOut);
                 Assert.Equal(channels[1].OSR, imported.OSR);
+
+                AssertWaitsForTheLock(awg, () => awg.ExportData(path, channels));
+                AssertWaitsForTheLock(awg, () => awg.ImportData(path, ref imported));
+                ZenviVo.EVNOVO_Manager zenvivo = new ZenviVo.EVNOVO_Manager();
+                ZenviVo.WaveformData[] zenvivoChannels = new ZenviVo.WaveformData[4];
+                AssertWaitsForTheLock(zenvivo, () => zenvivo.ImportData(path, ref zenvivoChannels[1]));
+                AssertWaitsForTheLock(zenvivo, () => zenvivo.ExportData(path, zenvivoChannels));
+                zenvivo.DestroyInstance();
             }
             finally
             {

@@ -936,7 +936,10 @@ namespace ML_AWG_Manager
         /// </summary>
         public AWGMGR_STATUS ExportData(string filePath, WaveformData[] data)
         {
-            return EVNOVO_Manager.mlawgmgr_exportData(inst, filePath, data);
+            lock (_lockObj)
+            {
+                return EVNOVO_Manager.mlawgmgr_exportData(inst, filePath, data);
+            }
         }
 
         /// <summary>
@@ -945,14 +948,17 @@ namespace ML_AWG_Manager
         /// </summary>
         public AWGMGR_STATUS ImportData(string filePath, ref WaveformData data)
         {
-            IntPtr pWaveformData = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(WaveformData)));
-            AWGMGR_STATUS status = EVNOVO_Manager.mlawgmgr_importData(inst, filePath, pWaveformData);
+            lock (_lockObj)
+            {
+                IntPtr pWaveformData = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(WaveformData)));
+                AWGMGR_STATUS status = EVNOVO_Manager.mlawgmgr_importData(inst, filePath, pWaveformData);
 
-            data = (WaveformData)Marshal.PtrToStructure(pWaveformData, typeof(WaveformData));
-            Marshal.FreeCoTaskMem(pWaveformData);
-            pWaveformData = IntPtr.Zero;
+                data = (WaveformData)Marshal.PtrToStructure(pWaveformData, typeof(WaveformData));
+                Marshal.FreeCoTaskMem(pWaveformData);
+                pWaveformData = IntPtr.Zero;
 
-            return status;
+                return status;
+            }
         }
 
         /// <summary>

@@ -1596,9 +1596,11 @@ namespace ZenviVo
         /// <returns>Returns AWGMGR_STATUS: AWGMGR_STATUS_OK if successful.</returns>
         public AWGMGR_STATUS ExportData(string filePath, WaveformData[] data)
         {
-            // The whole managed array is marshalled to the native side for writing to filePath.
-            AWGMGR_STATUS ret = mlawgmgr_exportData(inst, filePath, data);
-            return ret;
+            lock (_lockObj) {
+                // The whole managed array is marshalled to the native side for writing to filePath.
+                AWGMGR_STATUS ret = mlawgmgr_exportData(inst, filePath, data);
+                return ret;
+            }
         }
 
         /// <summary>
@@ -1611,16 +1613,18 @@ namespace ZenviVo
         {
             // Import uses the same out-pointer pattern as the generators: the native side writes
             // the loaded waveform into this block.
-            IntPtr unmanagedPointer = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(WaveformData)));
-            AWGMGR_STATUS ret = mlawgmgr_importData(inst, filePath, unmanagedPointer);
+            lock (_lockObj) {
+                IntPtr unmanagedPointer = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(WaveformData)));
+                AWGMGR_STATUS ret = mlawgmgr_importData(inst, filePath, unmanagedPointer);
 
-            // The imported data is copied out before the block is freed, whatever status came
-            // back.
-            data = (WaveformData)Marshal.PtrToStructure(unmanagedPointer, typeof(WaveformData));
-            Marshal.FreeCoTaskMem(unmanagedPointer);
-            unmanagedPointer = IntPtr.Zero;
+                // The imported data is copied out before the block is freed, whatever status came
+                // back.
+                data = (WaveformData)Marshal.PtrToStructure(unmanagedPointer, typeof(WaveformData));
+                Marshal.FreeCoTaskMem(unmanagedPointer);
+                unmanagedPointer = IntPtr.Zero;
 
-            return ret;
+                return ret;
+            }
 
         }
 
@@ -1629,8 +1633,9 @@ namespace ZenviVo
         /// </summary>
         public AWGMGR_STATUS GetSupportedFeatures(ref AWGMGR_FwOptions fwOptions)
         {
-            // This calls the native side directly, without taking _lockObj.
-            return mlawgmgr_getSupportedFeatures(inst, ref fwOptions);
+            lock (_lockObj) {
+                return mlawgmgr_getSupportedFeatures(inst, ref fwOptions);
+            }
         }
 
         /// <summary>

@@ -6,9 +6,8 @@ namespace ZenviVo
     class Programmer_guide
     {
         /// <summary>
-        /// Maps each status the sample can print to its enumerator name. Values without a case,
-        /// such as AWGMGR_UNINITIALIZED_INSTANCE (8) and AWGMGR_UNSUPPORTED_OPTION (9), fall to the
-        /// default and print "Invalid enumerator".
+        /// Maps each status the sample can print to its enumerator name. Values outside the
+        /// enumeration fall to the default and print "Invalid enumerator".
         /// </summary>
         public static string statusToText(ZenviVo.AWGMGR_STATUS SUCCESS)
         {
@@ -30,6 +29,10 @@ namespace ZenviVo
                     return "AWGMGR_INVALID_CALIBRATION";
                 case ZenviVo.AWGMGR_STATUS.AWGMGR_INCOMPATIBLE_CONFIG:
                     return "AWGMGR_INCOMPATIBLE_CONFIG";
+                case ZenviVo.AWGMGR_STATUS.AWGMGR_UNINITIALIZED_INSTANCE:
+                    return "AWGMGR_UNINITIALIZED_INSTANCE";
+                case ZenviVo.AWGMGR_STATUS.AWGMGR_UNSUPPORTED_OPTION:
+                    return "AWGMGR_UNSUPPORTED_OPTION";
                 default:
                     return "Invalid enumerator";
             }
