@@ -105,10 +105,10 @@ namespace ML_AWG_Manager
         public static extern double mlawgmgr_calculateClockOut(IntPtr instance, double DACLineRate, AWGMGR_OSR OSRR, AWGMGR_CLOCKMODE clockMode, AWGMGR_CLOCKSOURCE clockSource, double fin, double fout);
 
         [DllImport(DLLPATH, EntryPoint = "mlawgmgr_setFilterAmplitude", CallingConvention = CallingConvention.Cdecl)]
-        public static extern AWGMGR_STATUS mlawgmgr_setFilterAmplitude(IntPtr instance, int channel, double skew, bool applyConfig = true);
+        public static extern AWGMGR_STATUS mlawgmgr_setFilterAmplitude(IntPtr instance, int channel, double amplitudePercentage, bool applyConfig = true);
 
         [DllImport(DLLPATH, EntryPoint = "mlawgmgr_setLaneSkew", CallingConvention = CallingConvention.Cdecl)]
-        public static extern AWGMGR_STATUS mlawgmgr_setLaneSkew(IntPtr instance, int channel, double amplitudePercentage, bool applyConfig = true);
+        public static extern AWGMGR_STATUS mlawgmgr_setLaneSkew(IntPtr instance, int channel, double skew, bool applyConfig = true);
 
         [DllImport(DLLPATH, EntryPoint = "mlawgmgr_setLowFilter", CallingConvention = CallingConvention.Cdecl)]
         public static extern AWGMGR_STATUS mlawgmgr_setLowFilter(IntPtr instance, int channel, int[] taps, bool applyConfig = true);
@@ -426,19 +426,19 @@ namespace ML_AWG_Manager
                        
         }
 
-        public AWGMGR_STATUS SetFilterAmplitude(int channel, double skew, bool applyConfig = true)
+        public AWGMGR_STATUS SetFilterAmplitude(int channel, double amplitudePercentage, bool applyConfig = true)
         {
             lock (_lockObj)
             {
-                return EVNOVO_Manager.mlawgmgr_setFilterAmplitude(inst, channel, skew, applyConfig);
+                return EVNOVO_Manager.mlawgmgr_setFilterAmplitude(inst, channel, amplitudePercentage, applyConfig);
             }
         }
 
-        public AWGMGR_STATUS SetLaneSkew(int channel, double amplitudePercentage, bool applyConfig = true)
+        public AWGMGR_STATUS SetLaneSkew(int channel, double skew, bool applyConfig = true)
         {
             lock (_lockObj)
             {
-                return EVNOVO_Manager.mlawgmgr_setLaneSkew(inst, channel, amplitudePercentage, applyConfig);
+                return EVNOVO_Manager.mlawgmgr_setLaneSkew(inst, channel, skew, applyConfig);
             }
         }
 

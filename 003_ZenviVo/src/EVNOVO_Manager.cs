@@ -976,17 +976,17 @@ namespace ZenviVo
             }
         }
 
-        public AWGMGR_STATUS SetFilterAmplitude(int channel, double skew, bool applyConfig = true)
+        public AWGMGR_STATUS SetFilterAmplitude(int channel, double amplitudePercentage, bool applyConfig = true)
         {
             lock (_lockObj) { 
-                return mlawgmgr_setFilterAmplitude(inst, channel, skew, applyConfig);
+                return mlawgmgr_setFilterAmplitude(inst, channel, amplitudePercentage, applyConfig);
             }
         }
 
-        public AWGMGR_STATUS SetLaneSkew(int channel, double amplitudePercentage, bool applyConfig = true)
+        public AWGMGR_STATUS SetLaneSkew(int channel, double skew, bool applyConfig = true)
         {
             lock (_lockObj) { 
-                return mlawgmgr_setLaneSkew(inst, channel, amplitudePercentage, applyConfig);
+                return mlawgmgr_setLaneSkew(inst, channel, skew, applyConfig);
             }
         }
 
