@@ -9,9 +9,9 @@ namespace ZenviVo
         /// Maps each status the sample can print to its enumerator name. Values outside the
         /// enumeration fall to the default and print "Invalid enumerator".
         /// </summary>
-        public static string statusToText(ZenviVo.AWGMGR_STATUS SUCCESS)
+        public static string statusToText(ZenviVo.AWGMGR_STATUS status)
         {
-            switch (SUCCESS)
+            switch (status)
             {
                 case ZenviVo.AWGMGR_STATUS.AWGMGR_SUCCESS:
                     return "AWGMGR_SUCCESS";
@@ -114,11 +114,6 @@ namespace ZenviVo
             prbsConfigSettings.addSJ1 = false;
             prbsConfigSettings.addSJ2 = false;
 
-            int amplitude = 2;
-            double pp = 1;
-            int files = 8;
-            double scale = 2;
-            double filterBandwidth = 30;
             // Holds twelve bits for channel 1.
             int[] PRBSBitsCh1 = new int[12]
             {0, 0, 1, 1, 0, 1, 0, 1, 0, 0, 1, 0};
@@ -165,18 +160,18 @@ namespace ZenviVo
             // generate or load waveform data End
 
             // configure clock configuration Start
-            ZenviVo.AWGMGR_CLOCKSOURCE clockSorce = ZenviVo.AWGMGR_CLOCKSOURCE.AWGMGR_INTERNALSRC;
-            // The same isSecondary value is passed to every set call that follows. Changing it
+            ZenviVo.AWGMGR_CLOCKSOURCE clockSource = ZenviVo.AWGMGR_CLOCKSOURCE.AWGMGR_INTERNALSRC;
+            // The same applyConfig value is passed to every set call that follows. Changing it
             // here affects SetClockSource and SetClockMode.
-            bool isSecondary = true;
-            evnoVoStatus = AWGMgr.SetClockSource(clockSorce, isSecondary);
+            bool applyConfig = true;
+            evnoVoStatus = AWGMgr.SetClockSource(clockSource, applyConfig);
             Console.WriteLine("Set Clock Source status: " + statusToText(evnoVoStatus));
 
             ZenviVo.AWGMGR_CLOCKMODE mode = ZenviVo.AWGMGR_CLOCKMODE.AWGMGR_MONITOR_OVER8;
             double spacingDivider = 1;
             // The clock mode is set after the clock source, so the source is in place before the
             // output mode is chosen.
-            evnoVoStatus = AWGMgr.SetClockMode(mode, isSecondary, spacingDivider);
+            evnoVoStatus = AWGMgr.SetClockMode(mode, applyConfig, spacingDivider);
             Console.WriteLine("Set Clock Mode status: " + statusToText(evnoVoStatus));
 
             double clockMin = 100;
@@ -186,17 +181,17 @@ namespace ZenviVo
             // Computes an output clock from the line rate, OSR, clock mode, source and the
             // clockMin to clockMax window, and prints it in MHz. outputOSR is a separate value
             // from waveformConfig.OSR, so the two can disagree if only one is changed.
-            double outputClock = AWGMgr.GetClockOut(waveformConfig.DAClineRateIn, outputOSR, mode, clockSorce, clockMin, clockMax);
+            double outputClock = AWGMgr.GetClockOut(waveformConfig.DAClineRateIn, outputOSR, mode, clockSource, clockMin, clockMax);
             Console.WriteLine("Clock Value: " + outputClock + " MHz");
             Console.WriteLine();
             // configure clock configuration end
 
             // configure set rate Start
             bool applySR = false;
-            isSecondary = true;
+            applyConfig = true;
             // The rate is set before any channel content, and clockMin is passed here as well.
             // SetRate uses waveformConfig.OSR, not outputOSR.
-            evnoVoStatus = AWGMgr.SetRate(waveformConfig.DAClineRateIn, waveformConfig.OSR, applySR, isSecondary, clockMin);
+            evnoVoStatus = AWGMgr.SetRate(waveformConfig.DAClineRateIn, waveformConfig.OSR, applySR, applyConfig, clockMin);
             Console.WriteLine("Set Rate status: " + statusToText(evnoVoStatus));
             bool useLowFilter = true;
             bool generateFilter = true;
@@ -212,17 +207,17 @@ namespace ZenviVo
                     {
                         // The API numbers channels from 1, so the zero-based index is shifted by
                         // one.
-                        evnoVoStatus = AWGMgr.SetWaveform(i + 1, waveformData[i], isSecondary);
+                        evnoVoStatus = AWGMgr.SetWaveform(i + 1, waveformData[i], applyConfig);
                         Console.WriteLine("Set Waveform CH" + (i + 1) + " status: " + statusToText(evnoVoStatus));
                     }
                     else
                     {
                         ZenviVo.AWGMGR_PATTERNTYPE patternType = ZenviVo.AWGMGR_PATTERNTYPE.AWGMGR_PRBS7;
-                        evnoVoStatus = AWGMgr.SetPRBS(i + 1, patternType, isSecondary);
+                        evnoVoStatus = AWGMgr.SetPRBS(i + 1, patternType, applyConfig);
                         Console.WriteLine("Set PRBS CH" + (i + 1) + " status: " + statusToText(evnoVoStatus));
 
                         ZenviVo.AWGMGR_SIGMODULATION sigModulation = ZenviVo.AWGMGR_SIGMODULATION.AWGMGR_NRZ;
-                        evnoVoStatus = AWGMgr.SetEyeMode(i + 1, sigModulation, isSecondary);
+                        evnoVoStatus = AWGMgr.SetEyeMode(i + 1, sigModulation, applyConfig);
                         Console.WriteLine("Set PRBS Eye Mode CH" + (i + 1) + " status: " + statusToText(evnoVoStatus));
 
                         evnoVoStatus = AWGMgr.SetTXPolarity(i + 1, false, true);
@@ -233,14 +228,14 @@ namespace ZenviVo
                         if (useLowFilter)
                         {
                             Int32 amp = 200;
-                            evnoVoStatus = AWGMgr.SetAmplitude(i + 1, amp, isSecondary);
+                            evnoVoStatus = AWGMgr.SetAmplitude(i + 1, amp, applyConfig);
                             Console.WriteLine("Set Amplitude CH" + (i + 1) + " status: " + statusToText(evnoVoStatus));
                         }
                         else
                         {
                             double ampPercentage = 100;
 
-                            evnoVoStatus = AWGMgr.SetFilterAmplitude(i + 1, ampPercentage, isSecondary);
+                            evnoVoStatus = AWGMgr.SetFilterAmplitude(i + 1, ampPercentage, applyConfig);
                             Console.WriteLine("Set Filter Amplitude CH" + (i + 1) + " status: " + statusToText(evnoVoStatus));
 
                             // The filter choice follows the OSR in waveformConfig.
@@ -250,7 +245,7 @@ namespace ZenviVo
                             {
                                 // low filter mode
                                 int[] filterData = new int[7] { 168, 0, 0, 0, 0, 0, 0 };
-                                evnoVoStatus = AWGMgr.SetLowFilter(i + 1, filterData, isSecondary);
+                                evnoVoStatus = AWGMgr.SetLowFilter(i + 1, filterData, applyConfig);
                                 Console.WriteLine("Apply Low Filter CH" + (i + 1) + " status: " + statusToText(evnoVoStatus));
                             }
                             else if (generateFilter)
@@ -259,7 +254,7 @@ namespace ZenviVo
                                 // (127). All the others are left at 0.
                                 int[] channelData = new int[60];
                                 channelData[0] = 127;
-                                evnoVoStatus = AWGMgr.SetHighFilter_UserDefined(i + 1, channelData, isSecondary);
+                                evnoVoStatus = AWGMgr.SetHighFilter_UserDefined(i + 1, channelData, applyConfig);
                                 Console.WriteLine("Apply High Filter CH" + (i + 1) + " status: " + statusToText(evnoVoStatus));
                             }
                             else
@@ -269,7 +264,7 @@ namespace ZenviVo
                                 ZenviVo.AWGMGR_PULSESHAPING pulseShape = ZenviVo.AWGMGR_PULSESHAPING.AWGMGR_RRC;
                                 // This path is reached only when the OSR is high and
                                 // generateFilter is false.
-                                evnoVoStatus = AWGMgr.SetHighFilter_AutoGenerated(i + 1, rollOff, pulseShape, isSecondary);
+                                evnoVoStatus = AWGMgr.SetHighFilter_AutoGenerated(i + 1, rollOff, pulseShape, applyConfig);
                                 Console.WriteLine("Apply High Filter CH" + (i + 1) + " status: " + statusToText(evnoVoStatus));
                             }
                         }
@@ -280,12 +275,12 @@ namespace ZenviVo
                 // desired. EnableChannel is passed the desired flag, so an undesired channel is
                 // explicitly turned off rather than left as it was.
                 int dScale = 80;
-                evnoVoStatus = AWGMgr.SetScalingLevel(i + 1, dScale, isSecondary);
+                evnoVoStatus = AWGMgr.SetScalingLevel(i + 1, dScale, applyConfig);
                 Console.WriteLine("Set Scaling CH" + (i + 1) + " status: " + statusToText(evnoVoStatus));
 
                 Console.WriteLine();
 
-                evnoVoStatus = AWGMgr.EnableChannel(i + 1, channelsDesired[i], isSecondary);
+                evnoVoStatus = AWGMgr.EnableChannel(i + 1, channelsDesired[i], applyConfig);
                 Console.WriteLine("Enable CH" + (i + 1) + " status: " + statusToText(evnoVoStatus));
                 Console.WriteLine();
             }
