@@ -5,9 +5,9 @@ using System.Runtime.InteropServices;
 namespace ML_AWG_Manager
 {
     /// <summary>
-    /// Wraps one native manager instance, created in the constructor. Every instance method except
-    /// ExportData and ImportData takes _lockObj before calling into the native library, so calls on
-    /// the same object run one at a time.
+    /// Wraps one native manager instance, created in the constructor. Every instance method takes
+    /// _lockObj before calling into the native library, so calls on the same object run one at a
+    /// time.
     /// </summary>
     public class EVNOVO_Manager
     {

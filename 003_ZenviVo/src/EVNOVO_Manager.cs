@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using ML_AWG_Manager;
 
 /// <summary>
-/// Helper class to mange dll.
+/// Helper class to manage dll.
 /// </summary>
 namespace ZenviVo
 {

@@ -40,7 +40,7 @@ namespace ZenviVo
     public enum AWGMGR_WVFRMMODE { AWGMGR_FIXED_FREQUENCY = 0, AWGMGR_FIXED_LINERATE = 1 };
 
     /// <summary>
-    /// Only 0 means success. statusToText names values 0 to 7 and sends 8 and 9 to its default
+    /// Only 0 means success. statusToText names each value and sends any other to its default
     /// text.
     /// </summary>
     public enum AWGMGR_STATUS
