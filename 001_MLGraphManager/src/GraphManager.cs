@@ -137,10 +137,10 @@ namespace ML.GraphManager
         /// stdDeviation and histRange come back to the caller through ref.
         /// </summary>
         void UpdateXHistogram(double minX, double maxX, double minY, double maxY,
-                              double markerX1, double markerX2, double markerY1, double markery2,
+                              double markerX1, double markerX2, double markerY1, double markerY2,
                               double[,] grid, ref double stdDeviation, ref double histRange, int xAxisId = 0);
         void UpdateYHistogram(double minX, double maxX, double minY, double maxY,
-                              double markerX1, double markerX2, double markerY1, double markery2,
+                              double markerX1, double markerX2, double markerY1, double markerY2,
                               double[,] grid, int xAxisId = 0);
         string GraphTitle { get; set; }
         string XUnit { get; set; }
@@ -209,7 +209,7 @@ namespace ML.GraphManager
         void GetInitialGraphScale(ref double xMin, ref double xMax, ref double yMin, ref double yMax);
         void ClearPoints(string curveName);
         void ClearCurveStartingWith(string curveName);
-        void GetGraphShift(double AspectRation, ref double xShift, ref double yShift);
+        void GetGraphShift(double AspectRatio, ref double xShift, ref double yShift);
         int NumberOfSeriesPoints(string curveName);
         /// <summary>
         /// There are two SetDensityOfPoints overloads: one takes a count grid plus a smoothing
@@ -242,7 +242,7 @@ namespace ML.GraphManager
         int GetYAxisId(string name);
         void RemoveSelectedCurve(int CurveIndex);
         void SetYAxesTitle(int index, string title);
-        void SetYAxesFormat(int index, string fromat);
+        void SetYAxesFormat(int index, string format);
         void RemoveCurve(string axisName, string curveName);
         void RemoveCurvesEndingwith(string name);
         void AddSeries(string name, double[] x, double[] y, bool Append, CurveStyle style);
