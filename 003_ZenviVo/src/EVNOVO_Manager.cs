@@ -899,9 +899,7 @@ namespace ZenviVo
                 WaveformData[] dataArr = new WaveformData[1];
                 dataArr[0] = data;
 
-                AWGMGR_STATUS ret = mlawgmgr_setWaveform(inst, channel, dataArr, applyConfig);
-
-                return ret;
+                return mlawgmgr_setWaveform(inst, channel, dataArr, applyConfig);
             }
         }
         
@@ -1044,9 +1042,7 @@ namespace ZenviVo
             lock (_lockObj) {
                 // xValues must hold at least nbSamples entries and yValues nbSamples times the
                 // channel count. The native side writes into them directly.
-                AWGMGR_STATUS ret =  mlawgmgr_readADCData(inst, nbSamples, xValues, yValues);
-                
-                return ret;
+                return mlawgmgr_readADCData(inst, nbSamples, xValues, yValues);
             }
         }
 
@@ -1598,8 +1594,7 @@ namespace ZenviVo
         {
             lock (_lockObj) {
                 // The whole managed array is marshalled to the native side for writing to filePath.
-                AWGMGR_STATUS ret = mlawgmgr_exportData(inst, filePath, data);
-                return ret;
+                return mlawgmgr_exportData(inst, filePath, data);
             }
         }
 
